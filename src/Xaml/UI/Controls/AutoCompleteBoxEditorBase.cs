@@ -1,0 +1,112 @@
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+
+using CALNOREN.ComponentModel;
+
+namespace CALNOREN.Xaml.UI.Controls {
+    /// <summary>
+    /// The AutoCompleteBox editor base class.
+    /// </summary>
+    public abstract class AutoCompleteBoxEditorBase : PropertyGridEditor
+    {
+        #region Constructors
+
+        protected AutoCompleteBoxEditorBase(CALNORENPropertyDescriptor descriptor)
+            : base(descriptor)
+        {
+        }
+        #endregion Constructors
+
+        protected abstract IEnumerable<object> GetListItems();
+        
+        public AutoCompleteComboBox Control
+        {
+            get { return (AutoCompleteComboBox)InlineEditControl; }
+        }
+
+        protected override FrameworkElement CreateInlineEditControl() {
+            AutoCompleteComboBox cmd = new AutoCompleteComboBox();
+            // Items are wrapped in ComboBoxItemObject, and the template binds the text to its
+            // ObjectDisplay member.
+            cmd.ItemTemplate = ControlUtil.CreateDataTemplate(typeof(TextBlock), "ObjectDisplay");
+
+            // if the editor has an item filter, set it. Otherwise, leave the default.
+            AutoCompleteFilterPredicate<Object> itemFilter = this.GetItemFilter();
+            if (itemFilter != null)
+            {
+                cmd.ItemFilter = itemFilter;
+            }
+
+            AutoCompleteFilterPredicate<string> textFilter = this.GetTextFilter();
+            if (textFilter != null)
+            {
+                cmd.TextFilter = textFilter;
+            }
+
+            return cmd;
+        }
+
+        protected override void InitializeInlineEditControl()
+        {
+            base.InitializeInlineEditControl();
+
+            IEnumerable<object> items = GetListItems();
+            LoadItems(items);
+        }
+
+        protected override void UpdateInlineEditControl(object newValue)
+        {
+            Guard.ArgumentNotNull(newValue, "newValue");
+            // The typed text is set but no item is selected, so GetControlValue returns null until
+            // the user picks from the list.
+            Control.Text = newValue.ToString();
+        }
+
+        protected override object GetControlValue() {
+            // Free text with no selected item commits null.
+            if (Control.SelectedItem == null) return null;
+
+            return ((ComboBoxItemObject)Control.SelectedItem).ObjectValue;
+        }
+
+        protected override void OnBeginEdit() {
+            base.OnBeginEdit();
+            Control.DropDownClosed += new RoutedPropertyChangedEventHandler<bool>(Control_DropDownClosed);
+        }
+
+        protected override void OnEndEdit() {
+            base.OnEndEdit();
+            Control.DropDownClosed -= new RoutedPropertyChangedEventHandler<bool>(Control_DropDownClosed);
+        }
+
+        protected virtual void LoadItems(IEnumerable<Object> items) {
+            Guard.ArgumentNotNull(items, "items");
+
+            List<ComboBoxItemObject> itemObjects = new List<ComboBoxItemObject>();
+            foreach (var item in items) {
+                // Each item's display text is its ToString(). Null items throw here.
+                itemObjects.Add(new ComboBoxItemObject(item.ToString(), item));
+            }
+
+            Control.ItemsSource = itemObjects;
+        }
+
+        protected virtual AutoCompleteFilterPredicate<Object> GetItemFilter()
+        {
+            return null;
+        }
+
+        protected virtual AutoCompleteFilterPredicate<string> GetTextFilter()
+        {
+            return null;
+        }
+
+        private void Control_DropDownClosed(object sender, RoutedPropertyChangedEventArgs<bool> e) {
+            // Closing the drop-down commits the current selection and ends editing.
+            EndEdit();
+        }
+    }
+}
