@@ -9,7 +9,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using CALNOREN.ComponentModel;
 using CALNOREN.Resources;
-using CALNOREN.Xaml.UI.Input;
 using CALNOREN.Xaml.UI.Media;
 
 namespace CALNOREN.Xaml.UI.Controls

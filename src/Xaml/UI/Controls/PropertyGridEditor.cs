@@ -6,6 +6,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 
 using CALNOREN.ComponentModel;
+using PasswordPropertyTextAttribute = CALNOREN.ComponentModel.PasswordPropertyTextAttribute;
 
 namespace CALNOREN.Xaml.UI.Controls {
 	/// <summary>

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.ComponentModel;
+using ParenthesizePropertyNameAttribute = CALNOREN.ComponentModel.ParenthesizePropertyNameAttribute;
 
 namespace CALNOREN.Xaml.UI.Controls
 {

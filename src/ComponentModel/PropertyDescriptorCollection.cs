@@ -1,0 +1,67 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using CALNOREN.Resources;
+
+namespace CALNOREN.ComponentModel
+{
+    /// <summary>
+    /// Represents a collection of <see cref="CALNORENPropertyDescriptor"/> objects.
+    /// </summary>
+    public class PropertyDescriptorCollection : IEnumerable<CALNORENPropertyDescriptor>
+    {
+        private List<CALNORENPropertyDescriptor> descriptors;
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="PropertyDescriptorCollection"/> class.
+        /// </summary>
+        /// <param name="descriptors">The property descriptors to hold.</param>
+        /// <exception cref="ArgumentException">One of the descriptors describes an indexed property.</exception>
+        internal PropertyDescriptorCollection(IEnumerable<CALNORENPropertyDescriptor> descriptors)
+        {
+            this.descriptors = new List<CALNORENPropertyDescriptor>(descriptors);
+
+            foreach (CALNORENPropertyDescriptor descriptor in this.descriptors)
+            {
+                if (descriptor.Property.GetIndexParameters().Length > 0)
+                {
+                    throw new ArgumentException(ResourceProvider.GetString(StringKeys.PropertyDescriptorCollection_IndexedError));
+                }
+            }
+        }
+
+        /// <summary>
+        /// Sorts the members of this collection, using the specified comparer.
+        /// </summary>
+        /// <param name="comparer">A comparer to use to sort the descriptors in this collection.</param>
+        /// <returns>A new collection that contains the sorted descriptors.</returns>
+        public PropertyDescriptorCollection Sort(IComparer comparer)
+        {
+            List<CALNORENPropertyDescriptor> sorted = new List<CALNORENPropertyDescriptor>(this.descriptors);
+            sorted.Sort((x, y) => comparer.Compare(x, y));
+            return new PropertyDescriptorCollection(sorted);
+        }
+
+        /// <summary>
+        /// Removes all descriptors from the collection.
+        /// </summary>
+        public void Clear()
+        {
+            this.descriptors.Clear();
+        }
+
+        /// <summary>
+        /// Returns an enumerator that iterates through the descriptors.
+        /// </summary>
+        /// <returns>An enumerator for the descriptors.</returns>
+        public IEnumerator<CALNORENPropertyDescriptor> GetEnumerator()
+        {
+            return this.descriptors.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+    }
+}

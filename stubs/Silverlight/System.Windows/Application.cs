@@ -1,0 +1,184 @@
+// Stand-in for Silverlight 5 (System.Windows, .Resources, .Markup, .Interop, .Browser,
+// .Documents): the application object, resource streams and XAML loading. XAML is read by the
+// NuGet package Portable.Xaml; "/Asm;component/path" names the embedded resource "path" of the
+// assembly Asm (the library embeds each file under its path).
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Interop;
+using System.Windows.Resources;
+using Portable.Xaml;
+
+namespace System.Windows
+{
+    public class Application
+    {
+        private UIElement rootVisual;
+
+        public Application()
+        {
+            Current = this;
+            Resources = new ResourceDictionary();
+            Host = new SilverlightHost();
+        }
+
+        public static Application Current { get; private set; }
+
+        public ResourceDictionary Resources { get; set; }
+
+        public SilverlightHost Host { get; private set; }
+
+        /// <summary>The page's root element: setting it makes its tree live.</summary>
+        public UIElement RootVisual
+        {
+            get
+            {
+                return rootVisual;
+            }
+
+            set
+            {
+                if (rootVisual != null)
+                {
+                    rootVisual.LeaveLiveTree();
+                }
+
+                rootVisual = value;
+                if (value != null)
+                {
+                    value.JoinLiveTree();
+                }
+            }
+        }
+
+        public static StreamResourceInfo GetResourceStream(Uri uriResource)
+        {
+            string uri = uriResource.OriginalString.TrimStart('/');
+            Assembly assembly = Assembly.GetEntryAssembly();
+            int component = uri.IndexOf(";component/", StringComparison.OrdinalIgnoreCase);
+            if (component >= 0)
+            {
+                string name = uri.Substring(0, component);
+                assembly = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(a => a.GetName().Name == name);
+                uri = uri.Substring(component + ";component/".Length);
+            }
+
+            if (assembly == null)
+            {
+                return null;
+            }
+
+            string resource = assembly.GetManifestResourceNames().FirstOrDefault(n => string.Equals(n.Replace('\\', '/'), uri, StringComparison.OrdinalIgnoreCase));
+            return resource == null ? null : new StreamResourceInfo(assembly.GetManifestResourceStream(resource), null);
+        }
+
+        /// <summary>Loads the XAML resource into the component, whose named elements FindName then finds.</summary>
+        public static void LoadComponent(object component, Uri resourceLocator)
+        {
+            using (var reader = new StreamReader(GetResourceStream(resourceLocator).Stream))
+            {
+                XamlLoader.Load(reader, component.GetType().Assembly, component);
+            }
+        }
+    }
+
+    internal static class XamlLoader
+    {
+        private static readonly XamlSchemaContext Schema = new XamlSchemaContext();
+
+        internal static object Load(TextReader text, Assembly localAssembly, object root)
+        {
+            var scope = new NameScope();
+            var reader = new XamlXmlReader(text, Schema, new XamlXmlReaderSettings { LocalAssembly = localAssembly });
+            var writer = new XamlObjectWriter(Schema, new XamlObjectWriterSettings { RootObjectInstance = root, ExternalNameScope = scope, RegisterNamesOnExternalNamescope = true });
+            XamlServices.Transform(reader, writer);
+            var element = writer.Result as FrameworkElement;
+            if (element != null)
+            {
+                element.nameScope = scope;
+            }
+
+            return writer.Result;
+        }
+    }
+}
+
+namespace System.Windows.Interop
+{
+    public sealed class SilverlightHost
+    {
+        internal SilverlightHost()
+        {
+        }
+
+        /// <summary>The address of the application package (.xap); the host sets it.</summary>
+        public Uri Source { get; internal set; }
+    }
+}
+
+namespace System.Windows.Resources
+{
+    public class StreamResourceInfo
+    {
+        public StreamResourceInfo(Stream stream, string contentType)
+        {
+            Stream = stream;
+            ContentType = contentType;
+        }
+
+        public Stream Stream { get; private set; }
+
+        public string ContentType { get; private set; }
+    }
+}
+
+namespace System.Windows.Markup
+{
+    public static class XamlReader
+    {
+        public static object Load(string xaml)
+        {
+            return XamlLoader.Load(new StringReader(xaml), null, null);
+        }
+    }
+}
+
+namespace System.Windows.Browser
+{
+    /// <summary>The hosting page; not reachable (IsEnabled false) until the host gives its address.</summary>
+    public static class HtmlPage
+    {
+        public static bool IsEnabled
+        {
+            get { return Document != null; }
+        }
+
+        public static HtmlDocument Document { get; internal set; }
+    }
+
+    public sealed class HtmlDocument
+    {
+        internal HtmlDocument(Uri documentUri)
+        {
+            DocumentUri = documentUri;
+        }
+
+        public Uri DocumentUri { get; private set; }
+    }
+}
+
+namespace System.Windows.Documents
+{
+    /// <summary>A font read from a stream; keeps the bytes it was given.</summary>
+    public class FontSource
+    {
+        public FontSource(Stream stream)
+        {
+            var copy = new MemoryStream();
+            stream.CopyTo(copy);
+            Bytes = copy.ToArray();
+        }
+
+        internal byte[] Bytes { get; private set; }
+    }
+}
