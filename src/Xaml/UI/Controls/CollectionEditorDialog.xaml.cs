@@ -213,11 +213,12 @@ namespace CALNOREN.Xaml.UI.Controls
 
         /// <summary>
         /// Any edit in the inner property grid rebuilds the list, because member text comes from
-        /// ToString and is not bound to change notification.
+        /// ToString and is not bound to change notification. The rebuild waits until the edit has
+        /// been committed, as it replaces the inner grid's rows.
         /// </summary>
         private void Descriptor_ValueChanged(object sender, EventArgs e)
         {
-            ResetList();
+            Dispatcher.BeginInvoke(ResetList);
         }
 
         private void CollectionEditorDialog_Unloaded(object sender, RoutedEventArgs e)

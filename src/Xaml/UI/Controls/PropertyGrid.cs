@@ -129,9 +129,14 @@ namespace CALNOREN.Xaml.UI.Controls
 			PropertyGrid parentControl = d as PropertyGrid;
 			if (parentControl != null)
 			{
+				INotifyPropertyChanged oldObject = e.OldValue as INotifyPropertyChanged;
+				if (oldObject != null) { oldObject.PropertyChanged -= parentControl.Object_PropertyChanged; }
+
+				INotifyPropertyChanged newObject = e.NewValue as INotifyPropertyChanged;
+				if (newObject != null) { newObject.PropertyChanged += parentControl.Object_PropertyChanged; }
+
                 // Before OnApplyTemplate there are no parts to fill. OnApplyTemplate calls
-                // ResetObject itself. This early return also skips the PropertyChanged
-                // subscription for an object set before the template is applied.
+                // ResetObject itself.
                 if (!parentControl.templateApplied) { return; }
 
 				bool sameType = false;
@@ -145,12 +150,6 @@ namespace CALNOREN.Xaml.UI.Controls
 				// grid restarts at row 0. The scroll value is passed through even when the type
 				// changes.
 				parentControl.ResetObject(sameType ? parentControl.selectedIndex : 0, parentControl.MainScrollBar.Value);
-
-				INotifyPropertyChanged oldObject = e.OldValue as INotifyPropertyChanged;
-				if (oldObject != null) { oldObject.PropertyChanged -= parentControl.Object_PropertyChanged; }
-
-				INotifyPropertyChanged newObject = e.NewValue as INotifyPropertyChanged;
-				if (newObject != null) { newObject.PropertyChanged += parentControl.Object_PropertyChanged; }
 			}
 		}
 
@@ -1526,10 +1525,11 @@ namespace CALNOREN.Xaml.UI.Controls
 			FilterTextBox.FontStyle = FontStyles.Normal;
 			FilterTextBox.Text = string.Empty;
 			FilterTextBox.Foreground = new SolidColorBrush(KnownColor.Black);
-			// Each click that passes the check above adds the TextChanged and GotFocus handlers
-			// again. Only ResetFilterTextBox removes TextChanged, and only one subscription per
-			// call.
+			// The handlers are removed before they are added, so repeated clicks leave one
+			// subscription each, which ResetFilterTextBox removes again.
+			FilterTextBox.TextChanged -= FilterTextBox_TextChanged;
 			FilterTextBox.TextChanged += FilterTextBox_TextChanged;
+			FilterTextBox.GotFocus -= FilterTextBox_GotFocus;
 			FilterTextBox.GotFocus += new RoutedEventHandler(FilterTextBox_GotFocus);
 			FilterTextBox.Focus();
 		}

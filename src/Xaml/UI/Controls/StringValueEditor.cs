@@ -54,8 +54,8 @@ namespace CALNOREN.Xaml.UI.Controls
 
             if (inlineEditor == null)
             {
-                // Object must be non-null here, since ToString is called on it directly.
-                dialog = new MultilineStringEditorDialog(Object.ToString())
+                // A null Object shows as empty text.
+                dialog = new MultilineStringEditorDialog(Convert.ToString(Object))
                     {
                         Title = "Edit - " + Descriptor.Name,
                         ReadOnly = isReadOnly
@@ -110,6 +110,9 @@ namespace CALNOREN.Xaml.UI.Controls
         /// </summary>
         protected override void UpdateInlineEditControl(object newValue)
         {
+            // Before the first edit there is no inline editor to update; it starts from Object.
+            if (inlineEditor == null) return;
+
             if (newValue is char)
             {
                 if ((char)newValue == '\0')
@@ -158,8 +161,8 @@ namespace CALNOREN.Xaml.UI.Controls
             if (stringDialog.DialogResult == true)
             {
                 // The inline text is updated first, since EndEdit reads the value back from the
-                // inline editor.
-                inlineEditor.Text = stringDialog.Value;
+                // inline editor, which is made here if the row was never edited inline.
+                ((TextBox)InlineEditControl).Text = stringDialog.Value;
                 EndEdit();
             }
             else
