@@ -139,7 +139,7 @@ namespace CALNOREN.ComponentModel
                         fmt = dfmt.ShortDatePattern + " " + dfmt.ShortTimePattern;
                     }
 
-                    return t.ToString(fmt, CultureInfo.CurrentCulture);
+                    return t.ToString(fmt, culture);
                 }
             }
 
