@@ -12,7 +12,6 @@ using Portable.Xaml.Markup;
 
 namespace System.Windows.Media
 {
-    [TypeConverter(typeof(ColorTextConverter))]
     public struct Color
     {
         public byte A { get; set; }
