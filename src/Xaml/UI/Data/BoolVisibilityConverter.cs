@@ -70,11 +70,11 @@ namespace CALNOREN.Xaml.UI.Data
                 {
                     try
                     {
-                        // Enum.Parse throws ArgumentException for an unknown name, and that
-                        // exception passes through this catch.
+                        // Enum.Parse throws ArgumentException for an unknown name; it is reported
+                        // as the converter's own FormatException.
                         visibilityMode = (Visibility)Enum.Parse(typeof(Visibility), parameter.ToString(), true);
                     }
-                    catch (FormatException ex)
+                    catch (ArgumentException ex)
                     {
                         throw new FormatException("Invalid Visibility specified as the ConverterParameter.  Use Visible or Collapsed.", ex);
                     }
