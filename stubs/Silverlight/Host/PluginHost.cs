@@ -82,18 +82,6 @@ namespace Silverlight.Host
             RunQueue();
         }
 
-        public static void Wheel(UIElement element, int delta)
-        {
-            element.RaiseRoutedEvent(UIElement.MouseWheelEvent, new MouseWheelEventArgs(delta));
-            RunQueue();
-        }
-
-        public static void MouseEnter(UIElement element)
-        {
-            element.RaiseMouseEnterOrLeave(true);
-            RunQueue();
-        }
-
         /// <summary>Types text into the box, replacing what it held; a read-only or disabled box takes none.</summary>
         public static void Type(TextBox box, string text)
         {

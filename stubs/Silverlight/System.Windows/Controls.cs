@@ -84,8 +84,6 @@ namespace System.Windows.Controls
 
         public HorizontalAlignment HorizontalContentAlignment { get; set; }
 
-        public VerticalAlignment VerticalContentAlignment { get; set; }
-
         protected object DefaultStyleKey { get; set; }
 
         /// <summary>Builds the template's tree, once; returns whether a template was applied.</summary>
@@ -155,10 +153,6 @@ namespace System.Windows.Controls
         {
         }
 
-        protected virtual void OnMouseWheel(MouseWheelEventArgs e)
-        {
-        }
-
         internal override void OnFocusChange(bool got, RoutedEventArgs e)
         {
             if (got)
@@ -184,10 +178,6 @@ namespace System.Windows.Controls
             else if (routedEvent == MouseLeftButtonUpEvent)
             {
                 OnMouseLeftButtonUp((MouseButtonEventArgs)e);
-            }
-            else if (routedEvent == MouseWheelEvent)
-            {
-                OnMouseWheel((MouseWheelEventArgs)e);
             }
         }
     }
@@ -321,14 +311,11 @@ namespace System.Windows.Controls
         public RowDefinition()
         {
             Height = new GridLength(1, GridUnitType.Star);
-            MaxHeight = double.PositiveInfinity;
         }
 
         public GridLength Height { get; set; }
 
         public double MinHeight { get; set; }
-
-        public double MaxHeight { get; set; }
 
         public double ActualHeight
         {
@@ -341,14 +328,11 @@ namespace System.Windows.Controls
         public ColumnDefinition()
         {
             Width = new GridLength(1, GridUnitType.Star);
-            MaxWidth = double.PositiveInfinity;
         }
 
         public GridLength Width { get; set; }
 
         public double MinWidth { get; set; }
-
-        public double MaxWidth { get; set; }
 
         public double ActualWidth
         {
@@ -391,29 +375,14 @@ namespace System.Windows.Controls
             element.SetValue(RowProperty, value);
         }
 
-        public static int GetColumn(FrameworkElement element)
-        {
-            return (int)element.GetValue(ColumnProperty);
-        }
-
         public static void SetColumn(FrameworkElement element, int value)
         {
             element.SetValue(ColumnProperty, value);
         }
 
-        public static int GetRowSpan(FrameworkElement element)
-        {
-            return (int)element.GetValue(RowSpanProperty);
-        }
-
         public static void SetRowSpan(FrameworkElement element, int value)
         {
             element.SetValue(RowSpanProperty, value);
-        }
-
-        public static int GetColumnSpan(FrameworkElement element)
-        {
-            return (int)element.GetValue(ColumnSpanProperty);
         }
 
         public static void SetColumnSpan(FrameworkElement element, int value)
@@ -503,17 +472,10 @@ namespace System.Windows.Controls
     {
         internal static readonly DependencyProperty TextProperty = DependencyProperty.Register("Text", typeof(string), typeof(TextBox), new PropertyMetadata(string.Empty, OnTextChanged));
 
-        private bool allSelected;
-
         public string Text
         {
             get { return (string)GetValue(TextProperty); }
             set { SetValue(TextProperty, value ?? string.Empty); }
-        }
-
-        public string SelectedText
-        {
-            get { return allSelected ? Text : string.Empty; }
         }
 
         public bool IsReadOnly { get; set; }
@@ -528,9 +490,9 @@ namespace System.Windows.Controls
 
         public event TextChangedEventHandler TextChanged;
 
+        /// <summary>Nothing reads the selection back here.</summary>
         public void SelectAll()
         {
-            allSelected = true;
         }
 
         protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e)
@@ -541,7 +503,6 @@ namespace System.Windows.Controls
         private static void OnTextChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var box = (TextBox)d;
-            box.allSelected = false;
             var handler = box.TextChanged;
             if (handler != null)
             {
@@ -700,8 +661,6 @@ namespace System.Windows.Controls
 
         public object Title { get; set; }
 
-        public bool HasCloseButton { get; set; }
-
         /// <summary>Setting it closes the window.</summary>
         public bool? DialogResult
         {
@@ -746,15 +705,6 @@ namespace System.Windows.Controls
     {
         public static readonly DependencyProperty ToolTipProperty = DependencyProperty.RegisterAttached("ToolTip", typeof(object), typeof(ToolTipService), null);
 
-        public static object GetToolTip(DependencyObject element)
-        {
-            return element.GetValue(ToolTipProperty);
-        }
-
-        public static void SetToolTip(DependencyObject element, object value)
-        {
-            element.SetValue(ToolTipProperty, value);
-        }
     }
 }
 

@@ -10,23 +10,17 @@ namespace System.Windows.Input
         Tab,
         Enter,
         Escape,
-        Space,
         Left,
         Up,
         Right,
-        Down,
-        A,
-        C,
-        V
+        Down
     }
 
     [Flags]
     public enum ModifierKeys
     {
         None = 0,
-        Alt = 1,
-        Control = 2,
-        Shift = 4
+        Control = 2
     }
 
     public enum KeyboardNavigationMode
@@ -87,18 +81,7 @@ namespace System.Windows.Input
 
     public sealed class MouseWheelEventArgs : MouseEventArgs
     {
-        internal MouseWheelEventArgs(int delta)
-        {
-            Delta = delta;
-        }
-
         public int Delta { get; private set; }
-
-        public bool Handled
-        {
-            get { return IsHandled; }
-            set { IsHandled = value; }
-        }
     }
 
     public delegate void MouseWheelEventHandler(object sender, MouseWheelEventArgs e);

@@ -218,10 +218,6 @@ namespace System.Windows.Media
         public double CenterX { get; set; }
 
         public double CenterY { get; set; }
-
-        public double AngleX { get; set; }
-
-        public double AngleY { get; set; }
     }
 
     public sealed class RotateTransform : Transform
@@ -229,8 +225,6 @@ namespace System.Windows.Media
         public double CenterX { get; set; }
 
         public double CenterY { get; set; }
-
-        public double Angle { get; set; }
     }
 
     public sealed class TranslateTransform : Transform
@@ -406,7 +400,6 @@ namespace System.Windows.Shapes
             set { SetValue(FillProperty, value); }
         }
 
-        public Media.Brush Stroke { get; set; }
     }
 
     public sealed class Rectangle : Shape

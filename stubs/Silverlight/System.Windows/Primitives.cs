@@ -70,19 +70,12 @@ namespace System.Windows
     [TypeConverter(typeof(CornerRadiusConverter))]
     public struct CornerRadius
     {
+        private readonly double radius;
+
         public CornerRadius(double uniformRadius)
-            : this()
         {
-            TopLeft = TopRight = BottomRight = BottomLeft = uniformRadius;
+            radius = uniformRadius;
         }
-
-        public double TopLeft { get; set; }
-
-        public double TopRight { get; set; }
-
-        public double BottomRight { get; set; }
-
-        public double BottomLeft { get; set; }
     }
 
     [TypeConverter(typeof(GridLengthConverter))]

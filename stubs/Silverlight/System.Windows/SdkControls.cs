@@ -39,7 +39,7 @@ namespace System.Windows.Controls
 
         public DateTime? SelectedDate { get; set; }
 
-        /// <summary>Opening and closing the calendar raise CalendarOpened and CalendarClosed.</summary>
+        /// <summary>Closing the calendar raises CalendarClosed.</summary>
         public bool IsDropDownOpen
         {
             get
@@ -55,15 +55,13 @@ namespace System.Windows.Controls
                 }
 
                 isDropDownOpen = value;
-                RoutedEventHandler handler = value ? CalendarOpened : CalendarClosed;
-                if (handler != null)
+                RoutedEventHandler handler = CalendarClosed;
+                if (!value && handler != null)
                 {
                     handler(this, new RoutedEventArgs { OriginalSource = this });
                 }
             }
         }
-
-        public event RoutedEventHandler CalendarOpened;
 
         public event RoutedEventHandler CalendarClosed;
     }
@@ -142,15 +140,13 @@ namespace System.Windows.Controls
                 }
 
                 isDropDownOpen = value;
-                var handler = value ? DropDownOpened : DropDownClosed;
-                if (handler != null)
+                var handler = DropDownClosed;
+                if (!value && handler != null)
                 {
                     handler(this, new RoutedPropertyChangedEventArgs<bool>(!value, value));
                 }
             }
         }
-
-        public event RoutedPropertyChangedEventHandler<bool> DropDownOpened;
 
         public event RoutedPropertyChangedEventHandler<bool> DropDownClosed;
 

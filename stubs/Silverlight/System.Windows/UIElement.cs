@@ -56,7 +56,6 @@ namespace System.Windows
         public static readonly RoutedEvent KeyDownEvent = new RoutedEvent("KeyDown");
         internal static readonly RoutedEvent MouseLeftButtonDownEvent = new RoutedEvent("MouseLeftButtonDown");
         internal static readonly RoutedEvent MouseLeftButtonUpEvent = new RoutedEvent("MouseLeftButtonUp");
-        internal static readonly RoutedEvent MouseWheelEvent = new RoutedEvent("MouseWheel");
         internal static readonly DependencyProperty OpacityProperty = DependencyProperty.Register("Opacity", typeof(double), typeof(UIElement), new PropertyMetadata(1.0));
 
         internal static UIElement focusedElement;
@@ -105,15 +104,26 @@ namespace System.Windows
             remove { RemoveHandler(MouseLeftButtonUpEvent, value); }
         }
 
+        /// <summary>Never raised: the wheel scrolls by sizes from layout, which there is none of here.</summary>
         public event MouseWheelEventHandler MouseWheel
         {
-            add { AddHandler(MouseWheelEvent, value, false); }
-            remove { RemoveHandler(MouseWheelEvent, value); }
+            add { }
+            remove { }
         }
 
-        public event MouseEventHandler MouseEnter;
+        /// <summary>Never raised: nothing hovers here.</summary>
+        public event MouseEventHandler MouseEnter
+        {
+            add { }
+            remove { }
+        }
 
-        public event MouseEventHandler MouseLeave;
+        /// <summary>Never raised: nothing hovers here.</summary>
+        public event MouseEventHandler MouseLeave
+        {
+            add { }
+            remove { }
+        }
 
         public event RoutedEventHandler GotFocus;
 
@@ -323,15 +333,6 @@ namespace System.Windows
         {
         }
 
-        internal void RaiseMouseEnterOrLeave(bool enter)
-        {
-            var handler = enter ? MouseEnter : MouseLeave;
-            if (handler != null)
-            {
-                handler(this, new MouseEventArgs { OriginalSource = this });
-            }
-        }
-
         /// <summary>Raises a routed event from this element up its parents.</summary>
         internal void RaiseRoutedEvent(RoutedEvent routedEvent, RoutedEventArgs e)
         {
@@ -371,8 +372,6 @@ namespace System.Windows
         {
             Width = double.NaN;
             Height = double.NaN;
-            MaxWidth = double.PositiveInfinity;
-            MaxHeight = double.PositiveInfinity;
             Resources = new ResourceDictionary();
         }
 
@@ -409,8 +408,6 @@ namespace System.Windows
             }
         }
 
-        public object Tag { get; set; }
-
         public double Width { get; set; }
 
         public double Height { get; set; }
@@ -418,10 +415,6 @@ namespace System.Windows
         public double MinWidth { get; set; }
 
         public double MinHeight { get; set; }
-
-        public double MaxWidth { get; set; }
-
-        public double MaxHeight { get; set; }
 
         public double ActualWidth
         {
