@@ -67,7 +67,9 @@ namespace BELVIRIO.Tests
         public void ShowsCategoriesRowsAndValuesOfTheObject()
         {
             var grid = new GridDriver(new Person());
+            PropertyGrid parts = grid.Grid;
 
+            Assert.All(new object[] { parts.Toolbar, parts.MainBorder, parts.ViewPort, parts.MainGrid, parts.CategorizeButton, parts.SortButton, parts.FilterTextBox, parts.ClearButton, parts.MainScrollBar, parts.SelectedPropertyName, parts.SelectedPropertyDescription }, Assert.NotNull);
             Assert.Equal(new[] { "Body", "Identity", "Misc" }, grid.Headers.Select(h => h.HeaderLabelText));
             Assert.Equal(new[] { "Age", "Height in cm", "Nickname", "(Id)", "Name", "Password", "Shape" }, grid.VisibleLabels);
             Assert.Equal("170.5", grid.Text("Height in cm"));

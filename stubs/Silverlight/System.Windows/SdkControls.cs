@@ -49,16 +49,11 @@ namespace System.Windows.Controls
 
             set
             {
-                if (isDropDownOpen == value)
-                {
-                    return;
-                }
-
+                bool closing = isDropDownOpen && !value;
                 isDropDownOpen = value;
-                RoutedEventHandler handler = CalendarClosed;
-                if (!value && handler != null)
+                if (closing && CalendarClosed != null)
                 {
-                    handler(this, new RoutedEventArgs { OriginalSource = this });
+                    CalendarClosed(this, new RoutedEventArgs { OriginalSource = this });
                 }
             }
         }
@@ -125,6 +120,7 @@ namespace System.Windows.Controls
 
         public AutoCompleteFilterMode FilterMode { get; set; }
 
+        /// <summary>Closing the drop-down raises DropDownClosed.</summary>
         public bool IsDropDownOpen
         {
             get
@@ -134,16 +130,11 @@ namespace System.Windows.Controls
 
             set
             {
-                if (isDropDownOpen == value)
-                {
-                    return;
-                }
-
+                bool closing = isDropDownOpen && !value;
                 isDropDownOpen = value;
-                var handler = DropDownClosed;
-                if (!value && handler != null)
+                if (closing && DropDownClosed != null)
                 {
-                    handler(this, new RoutedPropertyChangedEventArgs<bool>(!value, value));
+                    DropDownClosed(this, new RoutedPropertyChangedEventArgs<bool>(true, false));
                 }
             }
         }
