@@ -45,6 +45,8 @@ namespace BELVIRIO.Tests
 
         public Item[] ItemArray { get; set; } = new[] { new Item { Label = "x" } };
 
+        public List<Item> NoItems { get; set; }
+
         public List<int> Numbers { get; set; } = new List<int> { 1, 2 };
 
         public int[] NumberArray { get; set; } = new[] { 5 };
@@ -158,7 +160,7 @@ namespace BELVIRIO.Tests
         }
 
         [Fact]
-        public void CollectionDialogWritesArraysAnewAndEditsValueItemsThroughTheirValueRow()
+        public void CollectionDialogWritesArraysAndNullListsAnewAndEditsValueItemsThroughTheirValueRow()
         {
             var document = new Document();
             Item[] array = document.ItemArray;
@@ -169,6 +171,11 @@ namespace BELVIRIO.Tests
             Press(Window(), "OK");
             Assert.NotSame(array, document.ItemArray);
             Assert.Equal(new[] { "x", "new" }, document.ItemArray.Select(i => i.Label));
+
+            grid.OpenDialog("NoItems");
+            Press(Window(), "Add");
+            Press(Window(), "OK");
+            Assert.Equal("new", Assert.Single(document.NoItems).Label);
 
             foreach (string label in new[] { "Numbers", "NumberArray" })
             {
