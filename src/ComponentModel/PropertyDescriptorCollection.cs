@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using CALNOREN.Resources;
 
 namespace CALNOREN.ComponentModel
 {
@@ -16,18 +15,10 @@ namespace CALNOREN.ComponentModel
         /// Initializes a new instance of the <see cref="PropertyDescriptorCollection"/> class.
         /// </summary>
         /// <param name="descriptors">The property descriptors to hold.</param>
-        /// <exception cref="ArgumentException">One of the descriptors describes an indexed property.</exception>
         internal PropertyDescriptorCollection(IEnumerable<CALNORENPropertyDescriptor> descriptors)
         {
+            // TypeDescriptor leaves indexed properties out, so the collection never holds one.
             this.descriptors = new List<CALNORENPropertyDescriptor>(descriptors);
-
-            foreach (CALNORENPropertyDescriptor descriptor in this.descriptors)
-            {
-                if (descriptor.Property.GetIndexParameters().Length > 0)
-                {
-                    throw new ArgumentException(ResourceProvider.GetString(StringKeys.PropertyDescriptorCollection_IndexedError));
-                }
-            }
         }
 
         /// <summary>

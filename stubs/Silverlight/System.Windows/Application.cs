@@ -68,8 +68,15 @@ namespace System.Windows
                 return null;
             }
 
-            string resource = assembly.GetManifestResourceNames().FirstOrDefault(n => string.Equals(n.Replace('\\', '/'), uri, StringComparison.OrdinalIgnoreCase));
-            return resource == null ? null : new StreamResourceInfo(assembly.GetManifestResourceStream(resource), null);
+            Stream stream = OpenResource(assembly, uri);
+            return stream == null ? null : new StreamResourceInfo(stream, null);
+        }
+
+        /// <summary>The assembly's embedded resource of that path (any case), or null.</summary>
+        internal static Stream OpenResource(Assembly assembly, string path)
+        {
+            string resource = assembly.GetManifestResourceNames().FirstOrDefault(n => string.Equals(n.Replace('\\', '/'), path, StringComparison.OrdinalIgnoreCase));
+            return resource == null ? null : assembly.GetManifestResourceStream(resource);
         }
 
         /// <summary>Loads the XAML resource into the component, whose named elements FindName then finds.</summary>

@@ -106,8 +106,7 @@ namespace System.Windows.Controls
 
             FrameworkElement root = Template.Build(this);
             templateRoot = root;
-            root.templatedParent = this;
-            root.OnInheritedValueChanged(DataContextProperty, null);
+            root.ChangeParent(() => root.templatedParent = this);
             OnApplyTemplate();
             if (isLive && !root.isLive)
             {
@@ -197,10 +196,10 @@ namespace System.Windows.Controls
             ResourceDictionary generic;
             if (!loaded.TryGetValue(key.Assembly, out generic))
             {
-                string name = key.Assembly.GetManifestResourceNames().FirstOrDefault(n => string.Equals(n.Replace('\\', '/'), "themes/generic.xaml", StringComparison.OrdinalIgnoreCase));
-                if (name != null)
+                System.IO.Stream stream = Application.OpenResource(key.Assembly, "themes/generic.xaml");
+                if (stream != null)
                 {
-                    using (var reader = new System.IO.StreamReader(key.Assembly.GetManifestResourceStream(name)))
+                    using (var reader = new System.IO.StreamReader(stream))
                     {
                         generic = (ResourceDictionary)XamlLoader.Load(reader, key.Assembly, null);
                     }

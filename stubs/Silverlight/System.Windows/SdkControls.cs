@@ -338,9 +338,10 @@ namespace System.Windows.Controls
                 DetachChild(row);
             }
 
-            for (int i = 0; i < Items.Count; i++)
+            List<object> items = Items.Cast<object>().ToList();
+            for (int i = 0; i < items.Count; i++)
             {
-                var row = new DataGridRow { DataContext = Items[i], Index = i };
+                var row = new DataGridRow { DataContext = items[i], Index = i };
                 foreach (DataGridColumn column in Columns)
                 {
                     FrameworkElement cell = column.GenerateElement();

@@ -198,14 +198,7 @@ namespace System.Windows
                 throw new InvalidOperationException("Element is already the child of another element.");
             }
 
-            var element = child as FrameworkElement;
-            object oldContext = element == null ? null : element.DataContext;
-            child.parent = this;
-            if (element != null)
-            {
-                element.OnInheritedValueChanged(FrameworkElement.DataContextProperty, oldContext);
-            }
-
+            child.ChangeParent(() => child.parent = this);
             if (isLive)
             {
                 child.JoinLiveTree();
@@ -219,17 +212,22 @@ namespace System.Windows
                 return;
             }
 
-            var element = child as FrameworkElement;
-            object oldContext = element == null ? null : element.DataContext;
-            child.parent = null;
-            if (element != null)
-            {
-                element.OnInheritedValueChanged(FrameworkElement.DataContextProperty, oldContext);
-            }
-
+            child.ChangeParent(() => child.parent = null);
             if (child.isLive)
             {
                 child.LeaveLiveTree();
+            }
+        }
+
+        /// <summary>Changes the element's parent; the DataContext it inherits may change with it.</summary>
+        internal void ChangeParent(Action change)
+        {
+            var element = this as FrameworkElement;
+            object oldContext = element == null ? null : element.DataContext;
+            change();
+            if (element != null)
+            {
+                element.OnInheritedValueChanged(FrameworkElement.DataContextProperty, oldContext);
             }
         }
 

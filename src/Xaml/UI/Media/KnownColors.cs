@@ -61,12 +61,9 @@ namespace CALNOREN.Xaml.UI.Media
         /// <returns>The matching named colour, or <see cref="KnownColor.UnknownColor"/> if none matches.</returns>
         public static KnownColor KnownColorFromColor(Color color)
         {
-            // The value is laid out as 0xAARRGGBB, the same way KnownColor stores it.
-            long value = ((long)color.A << 24) | ((long)color.R << 16) | ((long)color.G << 8) | (long)color.B;
-
             foreach (KnownColor knownColor in knownColorsList)
             {
-                if ((long)knownColor == value)
+                if ((Color)knownColor == color)
                 {
                     return knownColor;
                 }
