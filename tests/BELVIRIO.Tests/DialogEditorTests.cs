@@ -82,6 +82,8 @@ namespace BELVIRIO.Tests
             Press(Window(), "Cancel");
             Assert.Null(document.Empty);
 
+            PluginHost.Type(grid.Edit<TextBox>("Text"), "Nobody");
+            PluginHost.Key(Key.Escape);
             grid.OpenDialog("Text");
             text = PluginHost.Find<TextBox>(Window(), "txtStrings");
             Assert.Equal("line one", text.Text);

@@ -45,14 +45,14 @@ namespace CALNOREN.Xaml.UI.Controls
         }
 
         /// <summary>
-        /// Closes any open dialog first so only one exists, then starts from the inline text when
-        /// the inline editor exists and from the current object otherwise.
+        /// Closes any open dialog first so only one exists, then starts from the inline text while
+        /// the row is being edited inline and from the current object otherwise.
         /// </summary>
         protected override void ShowEditDialogInternal()
         {
             if (dialog != null) dialog.Close();
 
-            if (inlineEditor == null)
+            if (inlineEditor == null || !IsEditing)
             {
                 // A null Object shows as empty text.
                 dialog = new MultilineStringEditorDialog(Convert.ToString(Object))
