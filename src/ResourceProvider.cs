@@ -162,8 +162,12 @@ namespace CALNOREN
         public static void RegisterResourceManager(ResourceManager resxmgr)
         {
             // Managers are searched in registration order and the first non-null match wins, so an
-            // earlier registration shadows a later one for the same key.
-            strings.Add(resxmgr);
+            // earlier registration shadows a later one for the same key. The lock is the one that
+            // lookups hold while they search the list.
+            lock (setLock)
+            {
+                strings.Add(resxmgr);
+            }
         }
 
         /// <summary>
@@ -440,12 +444,8 @@ namespace CALNOREN
                 return null;
             }
 
-            using (stream)
-            {
-                // The font source is built while the stream is still open; it is disposed when the
-                // block exits.
-                return new FontSource(stream);
-            }
+            // The font source reads the stream when the font is used, so the stream stays open.
+            return new FontSource(stream);
         }
 
         /// <summary>

@@ -75,7 +75,7 @@ namespace CALNOREN.ComponentModel
         /// 根据 <see cref="Equals(Object)"/> 方法的比较规则，确定当前特性的值是否是默认特性类型中定义的默认值。
         /// </summary>
         /// <returns>如果对象相等，则为 true；否则为 false。</returns>
-        public bool IsDefaultAttribute()
+        public override bool IsDefaultAttribute()
         {
             // Default is assigned from No, and static fields initialize in textual order. No must
             // stay declared above Default, or Default would be null and this would always return

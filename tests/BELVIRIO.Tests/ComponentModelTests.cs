@@ -270,13 +270,13 @@ namespace BELVIRIO.Tests
         public void ParenthesizeAndPasswordAttributesDefaultToFalse()
         {
             Assert.False(Cm.ParenthesizePropertyNameAttribute.Default.NeedParenthesis);
-            Assert.True(new Cm.ParenthesizePropertyNameAttribute().IsDefaultAttribute());
+            Assert.True(((Attribute)new Cm.ParenthesizePropertyNameAttribute()).IsDefaultAttribute());
             Assert.False(new Cm.ParenthesizePropertyNameAttribute(true).IsDefaultAttribute());
             Assert.Equal(new Cm.ParenthesizePropertyNameAttribute(true), new Cm.ParenthesizePropertyNameAttribute(true));
 
             Assert.Same(Cm.PasswordPropertyTextAttribute.No, Cm.PasswordPropertyTextAttribute.Default);
             Assert.True(Cm.PasswordPropertyTextAttribute.Yes.Password);
-            Assert.True(new Cm.PasswordPropertyTextAttribute().IsDefaultAttribute());
+            Assert.True(((Attribute)new Cm.PasswordPropertyTextAttribute()).IsDefaultAttribute());
             Assert.False(Cm.PasswordPropertyTextAttribute.Yes.IsDefaultAttribute());
             Assert.Equal(Cm.PasswordPropertyTextAttribute.Yes, new Cm.PasswordPropertyTextAttribute(true));
         }

@@ -40,6 +40,29 @@ namespace BELVIRIO.Tests
         public Color Color { get; set; } = Colors.Black;
     }
 
+    /// <summary>An application's own editor that keeps the base class's text box.</summary>
+    public class NoteEditor : PropertyGridEditor
+    {
+        public NoteEditor(CALNOREN.ComponentModel.CALNORENPropertyDescriptor descriptor)
+            : base(descriptor)
+        {
+        }
+
+        protected override object GetControlValue()
+        {
+            return ((TextBox)InlineEditControl).Text;
+        }
+    }
+
+    public class Unset
+    {
+        [CALNOREN.ComponentModel.Editor(typeof(NoteEditor))]
+        public string Note { get; set; }
+
+        [CALNOREN.ComponentModel.Editor(typeof(ColorValueEditor))]
+        public Color? Tint { get; set; }
+    }
+
     public class EditorTests
     {
         [Fact]
@@ -177,6 +200,24 @@ namespace BELVIRIO.Tests
             PluginHost.RunQueue();
             Assert.IsType<PropertyGridError>(Assert.Single(PluginHost.OpenWindows));
             Assert.Equal(Color.FromArgb(255, 0x12, 0x34, 0x56), settings.Color);
+        }
+
+        [Fact]
+        public void EditorsNamedByAttributeShowAndSetAPropertyThatHasNoValue()
+        {
+            var unset = new Unset();
+            var grid = new GridDriver(unset);
+            Assert.Equal(string.Empty, grid.Text("Tint"));
+
+            var box = grid.Edit<AutoCompleteComboBox>("Tint");
+            PluginHost.Pick(box, box.ItemsSource.Cast<ComboBoxItemObject>().Single(i => i.ObjectDisplay == "Red"));
+            Assert.Equal(Color.FromArgb(255, 255, 0, 0), unset.Tint);
+
+            var note = grid.Edit<TextBox>("Note");
+            Assert.Equal(string.Empty, note.Text);
+            PluginHost.Type(note, "kept");
+            PluginHost.Key(Key.Enter);
+            Assert.Equal("kept", unset.Note);
         }
     }
 }

@@ -37,16 +37,18 @@ namespace BELVIRIO.Tests
                 new DoubleClickCommandAction { CommandName = "Open" },
                 new DoubleClickCommandAction { Command = command, CommandParameter = "disabled", IsEnabled = false });
             list.Open = command;
+            var item = new ListBoxItem { Content = "a.txt" };
+            list.Items.Add(item);
             Start();
 
-            PluginHost.Click(list);
+            PluginHost.Click(item);
             Assert.Empty(command.Executed);
-            PluginHost.Click(list);
+            PluginHost.Click(item);
             Assert.Equal(new object[] { "open", null }, command.Executed);
 
             Interaction.GetTriggers(list).Remove(trigger);
-            PluginHost.Click(list);
-            PluginHost.Click(list);
+            PluginHost.Click(item);
+            PluginHost.Click(item);
             Assert.Equal(2, command.Executed.Count);
         }
 
@@ -93,6 +95,7 @@ namespace BELVIRIO.Tests
             Attach(grid, new DataGridCopyCellTrigger());
             Start();
             grid.SelectedIndex = 1;
+            Assert.Equal(new object[] { "b.txt", 20 }, PluginHost.Copy(grid).Select(c => c.Content));
             grid.CurrentColumn = grid.Columns[1];
 
             IList<DataGridClipboardCellContent> copied = PluginHost.Copy(grid);

@@ -59,6 +59,11 @@ namespace BELVIRIO.Tests
             name = newName;
             PropertyChanged(this, new PropertyChangedEventArgs("Name"));
         }
+
+        public int ListenerCount()
+        {
+            return PropertyChanged == null ? 0 : PropertyChanged.GetInvocationList().Length;
+        }
     }
 
     public class PropertyGridTests
@@ -90,6 +95,10 @@ namespace BELVIRIO.Tests
             PluginHost.RunQueue();
             Assert.Equal("Name", grid.SelectedName);
             Assert.Equal("Grace", grid.Text("Name"));
+
+            grid.Grid.SelectedObject = new object();
+            PluginHost.RunQueue();
+            Assert.Empty(grid.Labels);
 
             grid.Grid.SelectedObject = null;
             PluginHost.RunQueue();
@@ -123,6 +132,7 @@ namespace BELVIRIO.Tests
             PluginHost.Click(filter);
             Assert.Equal(string.Empty, filter.Text);
             PluginHost.Type(filter, "NA");
+            PluginHost.Click(filter);
             Assert.Equal(new[] { "Nickname", "Name" }, grid.VisibleLabels);
             Assert.Equal(3, grid.Headers.Count(h => h.IsVisible));
             PluginHost.Type(filter, "zzz");
@@ -203,9 +213,12 @@ namespace BELVIRIO.Tests
             var other = new Person();
             driver.Grid.SelectedObject = other;
             PluginHost.RunQueue();
+            Assert.Equal(0, person.ListenerCount());
+            int listeners = other.ListenerCount();
             other.Rename("Byron");
             PluginHost.RunQueue();
             Assert.Equal("Byron", driver.Text("Name"));
+            Assert.Equal(listeners, other.ListenerCount());
         }
     }
 }

@@ -173,16 +173,26 @@ namespace System.Windows.Browser
 
 namespace System.Windows.Documents
 {
-    /// <summary>A font read from a stream; keeps the bytes it was given.</summary>
+    /// <summary>A font read from a stream, which it keeps and reads when the font is used.</summary>
     public class FontSource
     {
+        private readonly Stream stream;
+
         public FontSource(Stream stream)
         {
-            var copy = new MemoryStream();
-            stream.CopyTo(copy);
-            Bytes = copy.ToArray();
+            this.stream = stream;
         }
 
-        internal byte[] Bytes { get; private set; }
+        /// <summary>The font's bytes, read from the stream now, as text set in the font would.</summary>
+        internal byte[] Bytes
+        {
+            get
+            {
+                var copy = new MemoryStream();
+                stream.Position = 0;
+                stream.CopyTo(copy);
+                return copy.ToArray();
+            }
+        }
     }
 }

@@ -381,6 +381,11 @@ namespace System.Windows.Controls
 
         public static void SetRowSpan(FrameworkElement element, int value)
         {
+            if (value < 1)
+            {
+                throw new ArgumentException("A row span is at least 1.", "value");
+            }
+
             element.SetValue(RowSpanProperty, value);
         }
 
@@ -552,6 +557,7 @@ namespace System.Windows.Controls
         public void Add(object value)
         {
             items.Add(value);
+            owner.AttachChild(value as UIElement);
         }
 
         public int IndexOf(object value)
@@ -593,6 +599,12 @@ namespace System.Windows.Controls
         }
 
         public DataTemplate ItemTemplate { get; set; }
+
+        /// <summary>Items that are elements are shown as they are, as children of the control.</summary>
+        internal override IEnumerable<UIElement> LogicalChildren
+        {
+            get { return Items.OfType<UIElement>(); }
+        }
 
         internal virtual void OnItemsChanged()
         {
@@ -649,6 +661,17 @@ namespace System.Windows.Controls
     public class ListBox : Selector
     {
         public SelectionMode SelectionMode { get; set; }
+    }
+
+    /// <summary>
+    /// An item of a ListBox. It handles the press on it, so the list's own handlers do not see it.
+    /// </summary>
+    public class ListBoxItem : ContentControl
+    {
+        protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e)
+        {
+            e.Handled = true;
+        }
     }
 
     /// <summary>A window over the page: Show puts it among the host's open windows and makes it live.</summary>

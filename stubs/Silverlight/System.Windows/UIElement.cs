@@ -54,7 +54,7 @@ namespace System.Windows
     public abstract class UIElement : DependencyObject
     {
         public static readonly RoutedEvent KeyDownEvent = new RoutedEvent("KeyDown");
-        internal static readonly RoutedEvent MouseLeftButtonDownEvent = new RoutedEvent("MouseLeftButtonDown");
+        public static readonly RoutedEvent MouseLeftButtonDownEvent = new RoutedEvent("MouseLeftButtonDown");
         internal static readonly RoutedEvent MouseLeftButtonUpEvent = new RoutedEvent("MouseLeftButtonUp");
         internal static readonly DependencyProperty OpacityProperty = DependencyProperty.Register("Opacity", typeof(double), typeof(UIElement), new PropertyMetadata(1.0));
 

@@ -59,15 +59,14 @@ namespace CALNOREN.Xaml.UI.Controls {
 
         protected override void UpdateInlineEditControl(object newValue)
         {
-            Guard.ArgumentNotNull(newValue, "newValue");
-            // The typed text is set but no item is selected, so GetControlValue returns null until
-            // the user picks from the list.
-            Control.Text = newValue.ToString();
+            // The typed text is set but no item is selected, so GetControlValue keeps the current
+            // value until the user picks from the list. A null value shows as empty text.
+            Control.Text = Convert.ToString(newValue);
         }
 
         protected override object GetControlValue() {
-            // Free text with no selected item commits null.
-            if (Control.SelectedItem == null) return null;
+            // Free text with no selected item keeps the current value.
+            if (Control.SelectedItem == null) return Object;
 
             return ((ComboBoxItemObject)Control.SelectedItem).ObjectValue;
         }

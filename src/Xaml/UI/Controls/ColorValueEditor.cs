@@ -49,8 +49,8 @@ namespace CALNOREN.Xaml.UI.Controls
         {
             base.OnInitialized();
 
-            // This casts the current value directly, so a null or non-Color value throws here.
-            var color = (Color)Object;
+            // A null value shows a transparent swatch, as GetSelectedColor gives for no value.
+            var color = Object != null ? (Color)Object : Color.FromArgb(0, 0, 0, 0);
 
             var colorIndicator = new Rectangle
             {
@@ -187,24 +187,25 @@ namespace CALNOREN.Xaml.UI.Controls
 
         private Color GetSelectedColor()
         {
-            // Transparent black is returned when there is no current value.
+            // Transparent black is returned when there is no current value and nothing is picked or
+            // typed.
             Color color = Color.FromArgb(0, 0, 0, 0);
 
             if ( Object != null )
             {
                 color = (Color)Object;
+            }
 
-                // A selected list item is preferred over typed text. The typed text must be
-                // parseable by ColorConverter, or the conversion fails.
-                if ( Control.SelectedItem != null )
-                {
-                    var comboItem = (ComboBoxItemObject)Control.SelectedItem;
-                    color = (KnownColor)comboItem.ObjectValue;
-                }
-                else if ( !String.IsNullOrEmpty(Control.Text) )
-                {
-                    color = (Color)colorConverter.ConvertFromString(Control.Text);
-                }
+            // A selected list item is preferred over typed text. The typed text must be
+            // parseable by ColorConverter, or the conversion fails.
+            if ( Control.SelectedItem != null )
+            {
+                var comboItem = (ComboBoxItemObject)Control.SelectedItem;
+                color = (KnownColor)comboItem.ObjectValue;
+            }
+            else if ( !String.IsNullOrEmpty(Control.Text) )
+            {
+                color = (Color)colorConverter.ConvertFromString(Control.Text);
             }
 
             return color;

@@ -657,7 +657,8 @@ namespace CALNOREN.Xaml.UI.Controls
 			if (isSorted) { propertyList = propertyList.Sort(CALNORENPropertyDescriptor.Comparer); }
 			int rowCount = RenderProperties();
 
-			if (rowCount > 0)
+			// The ghost row alone gives a count of 1; the splitter spans entry rows only.
+			if (rowCount > 1)
 			{
 				AddGridSplitter(rowCount);
 				FilterTextBox.IsEnabled = true;
@@ -756,7 +757,7 @@ namespace CALNOREN.Xaml.UI.Controls
 			}
 			else
 			{
-				var categories = propertyList.OrderBy(p => p.Category).Select(p => p.Category).Distinct();
+				var categories = propertyList.OrderBy(p => p.Category).Select(p => p.Category).Distinct(StringComparer.OrdinalIgnoreCase);
 				foreach (string category in categories)
 				{
 					var categoryProperties = propertyList.Where(p => string.Equals(p.Category, category, StringComparison.OrdinalIgnoreCase)).OrderBy(p => p.Name);
@@ -1019,9 +1020,9 @@ namespace CALNOREN.Xaml.UI.Controls
 			if (selectedItem != null)
 			{
 				if (selectedItem != item) { selectedItem.Deselect(); }
-				// This unsubscribes from the descriptor of the newly selected item, not of the
-				// item being deselected.
-				if (propertyItem != null) { propertyItem.Descriptor.ValueChanged -= OnValueChanged; }
+				// The descriptor of the item being deselected is unsubscribed.
+				PropertyGridEntry oldItem = selectedItem as PropertyGridEntry;
+				if (oldItem != null) { oldItem.Descriptor.ValueChanged -= OnValueChanged; }
 			}
 			selectedIndex = item.RowIndex;
 			selectedItem = item;
@@ -1359,6 +1360,9 @@ namespace CALNOREN.Xaml.UI.Controls
 		private void PropertyGrid_Unloaded(object sender, RoutedEventArgs e)
 		{
 			MouseWheel -= new MouseWheelEventHandler(PropertyGrid_MouseWheel);
+			// The rows are released below, so the selected object no longer needs to hold the grid.
+			INotifyPropertyChanged selected = SelectedObject as INotifyPropertyChanged;
+			if (selected != null) { selected.PropertyChanged -= Object_PropertyChanged; }
 			if (gridItems != null)
 			{
 				foreach (IPropertyGridItem item in gridItems.Values)
@@ -1521,9 +1525,11 @@ namespace CALNOREN.Xaml.UI.Controls
 			// shown.
 			if (gridItems.FirstOrDefault(p => p.Value.IsVisible).Value == null) { return; }
 
+			// Only the placeholder is cleared. IsTabStop is false while it shows, and a filter the
+			// user typed stays in the box.
+			if (!FilterTextBox.IsTabStop) { FilterTextBox.Text = string.Empty; }
 			FilterTextBox.IsTabStop = true;
 			FilterTextBox.FontStyle = FontStyles.Normal;
-			FilterTextBox.Text = string.Empty;
 			FilterTextBox.Foreground = new SolidColorBrush(KnownColor.Black);
 			// The handlers are removed before they are added, so repeated clicks leave one
 			// subscription each, which ResetFilterTextBox removes again.

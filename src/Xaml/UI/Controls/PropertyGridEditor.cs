@@ -207,19 +207,17 @@ namespace CALNOREN.Xaml.UI.Controls {
 
         protected virtual void UpdateInlineEditControl(object newValue)
         {
-            // Throws on null, which is why UpdateControlInternal skips this method for null
-            // values.
-            Guard.ArgumentNotNull(newValue, "newValue");
-
+            // A null value, which OnShowEditControl passes on when the property has none, shows as
+            // empty text.
             if (_inlineEditControl != null)
             {
                 if (_inlineEditControl is TextBox)
                 {
-                    ((TextBox)_inlineEditControl).Text = newValue.ToString();
+                    ((TextBox)_inlineEditControl).Text = Convert.ToString(newValue);
                 }
                 else if (_inlineEditControl is TextBlock)
                 {
-                    ((TextBlock)_inlineEditControl).Text = newValue.ToString();
+                    ((TextBlock)_inlineEditControl).Text = Convert.ToString(newValue);
                 }
             }
         }

@@ -69,17 +69,19 @@ namespace CALNOREN.Xaml.UI.Controls
             }
             private set
             {
-                _currentValue = value;
                 // Hooks PropertyChanged on the owning instance and on the value, so a change
-                // raised by either can refresh the matching child entry.
-                var instance = Instance as INotifyPropertyChanged;
+                // raised by either can refresh the matching child entry. The old value is unhooked
+                // and the instance's handler replaced, so each keeps one handler from this entry.
+                var instance = _currentValue as INotifyPropertyChanged;
                 if (instance != null)
                 {
-                    instance.PropertyChanged += new PropertyChangedEventHandler(Value_PropertyChanged);
+                    instance.PropertyChanged -= new PropertyChangedEventHandler(Value_PropertyChanged);
                 }
-                instance = _currentValue as INotifyPropertyChanged;
+                _currentValue = value;
+                instance = Instance as INotifyPropertyChanged;
                 if (instance != null)
                 {
+                    instance.PropertyChanged -= new PropertyChangedEventHandler(Value_PropertyChanged);
                     instance.PropertyChanged += new PropertyChangedEventHandler(Value_PropertyChanged);
                 }
                 instance = value as INotifyPropertyChanged;
@@ -317,6 +319,15 @@ namespace CALNOREN.Xaml.UI.Controls
             
             try
             {
+                // The handlers hooked by CurrentValue come off, so the objects shown no longer
+                // keep this entry alive.
+                CurrentValue = null;
+                INotifyPropertyChanged instance = Instance as INotifyPropertyChanged;
+                if (instance != null)
+                {
+                    instance.PropertyChanged -= new PropertyChangedEventHandler(Value_PropertyChanged);
+                }
+
                 Editor = null;
                 LabelControl = null;
 
@@ -441,10 +452,11 @@ namespace CALNOREN.Xaml.UI.Controls
         /// </summary>
         internal void ResetPropertyValue()
         {
-            // CurrentValue is updated at once. The deferred Refresh then changes the editor only
-            // if the property has moved again by the time it runs.
+            // CurrentValue and the editor are updated at once. The deferred Refresh changes the
+            // editor once more only if the property has moved by the time it runs.
             object newValue = GetPropertyValue();
             CurrentValue = newValue;
+            Editor.Object = newValue;
             Dispatcher.BeginInvoke(() => Refresh());
         }
 

@@ -39,12 +39,16 @@ namespace CALNOREN.Xaml.UI.Interactivity
         {
             DataGrid dataGrid = sender as DataGrid;
 
+            // With no current cell the whole row is copied, as the grid gives it.
+            if (dataGrid.CurrentColumn == null)
+            {
+                return;
+            }
+
             // The row content is cleared first so only the one cell below is copied.
             e.ClipboardRowContent.Clear();
 
             DataGridColumn column = dataGrid.CurrentColumn;
-            // Throws when there is no current column, because column is dereferenced without a
-            // check.
             object cellValue = this.GetCellValue(e.Item, column.ClipboardContentBinding);
 
             e.ClipboardRowContent.Add(new DataGridClipboardCellContent(e.Item, dataGrid.CurrentColumn, cellValue));

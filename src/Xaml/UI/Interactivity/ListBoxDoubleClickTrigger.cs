@@ -26,8 +26,9 @@ namespace CALNOREN.Xaml.UI.Interactivity
         protected override void ConnectEvent()
         {
             // The handler is on the whole ListBox, so the sender is always the ListBox and any two
-            // quick clicks anywhere in it count, even on different items.
-            this.AssociatedObject.MouseLeftButtonDown += this.AssociatedObject_MouseLeftButtonDown;
+            // quick clicks anywhere in it count, even on different items. It also sees the presses
+            // that the items mark handled.
+            this.AssociatedObject.AddHandler(UIElement.MouseLeftButtonDownEvent, new MouseButtonEventHandler(this.AssociatedObject_MouseLeftButtonDown), true);
         }
 
         /// <summary>
@@ -35,7 +36,7 @@ namespace CALNOREN.Xaml.UI.Interactivity
         /// </summary>
         protected override void DisconnectEvent()
         {
-            this.AssociatedObject.MouseLeftButtonDown -= this.AssociatedObject_MouseLeftButtonDown;
+            this.AssociatedObject.RemoveHandler(UIElement.MouseLeftButtonDownEvent, new MouseButtonEventHandler(this.AssociatedObject_MouseLeftButtonDown));
         }
         #endregion
         #region Private Methods
