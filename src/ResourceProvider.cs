@@ -25,10 +25,10 @@ namespace CALNOREN
         #region Private Fields
 
         /// <summary>The resource manager from which the assembly's own string resources are retrieved.</summary>
-        private static readonly ResourceManager solLocalStrings = new ResourceManager("CALNOREN.Resources.Strings", typeof(ResourceProvider).Assembly);
+        private static readonly ResourceManager localStringsManager = new ResourceManager("CALNOREN.Resources.Strings", typeof(ResourceProvider).Assembly);
 
         /// <summary>The registered resource managers that are searched when a string is not found locally.</summary>
-        private static List<ResourceManager> strings = new List<ResourceManager>();
+        private static List<ResourceManager> registeredManagers = new List<ResourceManager>();
 
         /// <summary>A dictionary mapping of local resource identifiers and objects.</summary>
         /// <remarks>Supports object resources as well as plain strings.</remarks>
@@ -136,7 +136,7 @@ namespace CALNOREN
             {
                 // Passing true for both flags creates the set if needed and falls back through
                 // parent cultures, so a missing specific locale still yields the neutral strings.
-                ResourceSet resources = solLocalStrings.GetResourceSet(UICulture, true, true);
+                ResourceSet resources = localStringsManager.GetResourceSet(UICulture, true, true);
                 foreach (var resx in resources)
                 {
                     DictionaryEntry entry = (DictionaryEntry)resx;
@@ -166,7 +166,7 @@ namespace CALNOREN
             // lookups hold while they search the list.
             lock (setLock)
             {
-                strings.Add(resxmgr);
+                registeredManagers.Add(resxmgr);
             }
         }
 
@@ -206,7 +206,7 @@ namespace CALNOREN
                 string resx = null;
 
                 // Look in our string resources...
-                foreach (ResourceManager resxmgr in strings)
+                foreach (ResourceManager resxmgr in registeredManagers)
                 {
                     try
                     {

@@ -28,25 +28,25 @@ namespace CALNOREN.Xaml.UI.Controls {
         }
 
         protected override FrameworkElement CreateInlineEditControl() {
-            AutoCompleteComboBox cmd = new AutoCompleteComboBox();
+            AutoCompleteComboBox comboBox = new AutoCompleteComboBox();
             // Items are wrapped in ComboBoxItemObject, and the template binds the text to its
             // ObjectDisplay member.
-            cmd.ItemTemplate = ControlUtil.CreateDataTemplate(typeof(TextBlock), "ObjectDisplay");
+            comboBox.ItemTemplate = ControlUtil.CreateDataTemplate(typeof(TextBlock), "ObjectDisplay");
 
             // if the editor has an item filter, set it. Otherwise, leave the default.
             AutoCompleteFilterPredicate<Object> itemFilter = this.GetItemFilter();
             if (itemFilter != null)
             {
-                cmd.ItemFilter = itemFilter;
+                comboBox.ItemFilter = itemFilter;
             }
 
             AutoCompleteFilterPredicate<string> textFilter = this.GetTextFilter();
             if (textFilter != null)
             {
-                cmd.TextFilter = textFilter;
+                comboBox.TextFilter = textFilter;
             }
 
-            return cmd;
+            return comboBox;
         }
 
         protected override void InitializeInlineEditControl()

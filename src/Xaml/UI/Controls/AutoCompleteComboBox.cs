@@ -17,7 +17,7 @@ namespace CALNOREN.Xaml.UI.Controls
     {
         #region private members
         private ToggleButton _dropDownButtonControl;
-        #endregion private memberss
+        #endregion private members
 
 		#region Constructors
 		/// <summary>

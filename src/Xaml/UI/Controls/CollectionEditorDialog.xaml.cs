@@ -85,8 +85,8 @@ namespace CALNOREN.Xaml.UI.Controls
             {
                 PropertyGrid.IsDescriptionVisible =  false ;
                 Type itemType = typeof(ValueTypeItem<>);
-                Type itemTypePartiallySpecified = itemType.MakeGenericType(new Type[] { elementType });
-                Type collectionType = generic.MakeGenericType(new Type[] { itemTypePartiallySpecified });
+                Type closedItemType = itemType.MakeGenericType(new Type[] { elementType });
+                Type collectionType = generic.MakeGenericType(new Type[] { closedItemType });
                 InternalList = (IList)Activator.CreateInstance(collectionType);
                 dtgCollection.ItemsSource = InternalList;
 
@@ -178,8 +178,8 @@ namespace CALNOREN.Xaml.UI.Controls
         private object CreateValueTypeItem()
         {
             Type itemType = typeof(ValueTypeItem<>);
-            Type itemTypePartiallySpecified = itemType.MakeGenericType(new Type[] { elementType });
-            object valueTypeInstance = Activator.CreateInstance(itemTypePartiallySpecified);
+            Type closedItemType = itemType.MakeGenericType(new Type[] { elementType });
+            object valueTypeInstance = Activator.CreateInstance(closedItemType);
             return valueTypeInstance;
         }
 
@@ -205,10 +205,10 @@ namespace CALNOREN.Xaml.UI.Controls
         /// </summary>
         private void ResetList()
         {
-            object temp = dtgCollection.SelectedItem;
+            object selectedItem = dtgCollection.SelectedItem;
             dtgCollection.ItemsSource = null;
             dtgCollection.ItemsSource = InternalList;
-            dtgCollection.SelectedItem = temp;
+            dtgCollection.SelectedItem = selectedItem;
         }
 
         /// <summary>

@@ -25,9 +25,9 @@ namespace CALNOREN.Xaml.UI.Controls {
 		}
 
 		protected override FrameworkElement CreateInlineEditControl() {
-			ComboBox cmd = new ComboBox();
-			cmd.ItemTemplate = ControlUtil.CreateDataTemplate(typeof(TextBlock), "ObjectDisplay");
-			return cmd;
+			ComboBox comboBox = new ComboBox();
+			comboBox.ItemTemplate = ControlUtil.CreateDataTemplate(typeof(TextBlock), "ObjectDisplay");
+			return comboBox;
 		}
 
 		protected override void InitializeInlineEditControl() {

@@ -55,16 +55,16 @@ namespace CALNOREN.Xaml.UI.Controls
             base.OnBeginEdit();
             // Closing the calendar commits the edit. The handler is attached only during editing
             // and removed in OnEndEdit, so it cannot be attached twice.
-            Control.CalendarClosed += this._valueEditor_CalendarClosed;
+            Control.CalendarClosed += this.Control_CalendarClosed;
         }
 
         protected override void OnEndEdit()
         {
             base.OnEndEdit();
-            Control.CalendarClosed -= this._valueEditor_CalendarClosed;
+            Control.CalendarClosed -= this.Control_CalendarClosed;
         }
 
-        private void _valueEditor_CalendarClosed( object sender, RoutedEventArgs e )
+        private void Control_CalendarClosed( object sender, RoutedEventArgs e )
         {
             EndEdit();
         }

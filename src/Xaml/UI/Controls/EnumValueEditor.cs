@@ -44,9 +44,9 @@ namespace CALNOREN.Xaml.UI.Controls
 
 				// This assumes ItemsSource is a List of ComboBoxItemObject. Any other source gives
 				// null, and indexing it throws.
-				var tempArray = Control.ItemsSource as System.Collections.Generic.List<ComboBoxItemObject>;
+				var items = Control.ItemsSource as System.Collections.Generic.List<ComboBoxItemObject>;
 				
-				base.Object = tempArray[newIndex].ObjectValue;
+				base.Object = items[newIndex].ObjectValue;
 
 				EndEdit();
 			}

@@ -126,18 +126,18 @@ namespace CALNOREN.Xaml.UI.Controls
 		public static readonly DependencyProperty SelectedObjectProperty = DependencyProperty.Register("SelectedObject", typeof(object), typeof(PropertyGrid), new PropertyMetadata(null, OnSelectedObjectChanged));
 		private static void OnSelectedObjectChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
-			PropertyGrid parentControl = d as PropertyGrid;
-			if (parentControl != null)
+			PropertyGrid control = d as PropertyGrid;
+			if (control != null)
 			{
 				INotifyPropertyChanged oldObject = e.OldValue as INotifyPropertyChanged;
-				if (oldObject != null) { oldObject.PropertyChanged -= parentControl.Object_PropertyChanged; }
+				if (oldObject != null) { oldObject.PropertyChanged -= control.Object_PropertyChanged; }
 
 				INotifyPropertyChanged newObject = e.NewValue as INotifyPropertyChanged;
-				if (newObject != null) { newObject.PropertyChanged += parentControl.Object_PropertyChanged; }
+				if (newObject != null) { newObject.PropertyChanged += control.Object_PropertyChanged; }
 
                 // Before OnApplyTemplate there are no parts to fill. OnApplyTemplate calls
                 // ResetObject itself.
-                if (!parentControl.templateApplied) { return; }
+                if (!control.templateApplied) { return; }
 
 				bool sameType = false;
 				if (e.NewValue != null && e.OldValue != null)
@@ -149,7 +149,7 @@ namespace CALNOREN.Xaml.UI.Controls
 				// and scroll position are kept, because the row layout should match. Otherwise the
 				// grid restarts at row 0. The scroll value is passed through even when the type
 				// changes.
-				parentControl.ResetObject(sameType ? parentControl.selectedIndex : 0, parentControl.MainScrollBar.Value);
+				control.ResetObject(sameType ? control.selectedIndex : 0, control.MainScrollBar.Value);
 			}
 		}
 
@@ -1106,15 +1106,15 @@ namespace CALNOREN.Xaml.UI.Controls
 				// In this method, Left (up == true) collapses an expanded header, and Right
 				// expands a collapsed one. Any other case moves the selection to the neighbouring
 				// row instead.
-				bool expand = up;
-				bool collapse = !up;
-				if (expand && header.IsExpanded)
+				bool collapse = up;
+				bool expand = !up;
+				if (collapse && header.IsExpanded)
 				{
 					header.IsExpanded = false;
 					return;
 				}
 
-				if (collapse && !header.IsExpanded)
+				if (expand && !header.IsExpanded)
 				{
 					header.IsExpanded = true;
 					return;
@@ -1189,22 +1189,20 @@ namespace CALNOREN.Xaml.UI.Controls
 				double viewTop, viewBottom;
 				GetViewPortTopBottom(out viewTop, out viewBottom);
 
-				bool itemIsAboveViewPort = false;
-				// The names of the two flags are reversed: top > viewTop means the element starts
-				// below the top of the viewport. Only the combinations where exactly one flag is
-				// set lead to scrolling.
+				// Only the combinations where exactly one flag is set lead to scrolling.
+				bool itemIsBelowViewTop = false;
 				if (top > viewTop)
 				{
-					itemIsAboveViewPort = true;
+					itemIsBelowViewTop = true;
 				}
 
-				bool itemIsBelowViewPort = false;
+				bool itemIsAboveViewBottom = false;
 				if ((bottom + buffer) < viewBottom)
 				{
-					itemIsBelowViewPort = true;
+					itemIsAboveViewBottom = true;
 				}
 
-				if (itemIsAboveViewPort == false && itemIsBelowViewPort == true)
+				if (itemIsBelowViewTop == false && itemIsAboveViewBottom == true)
 				{
 					// ABOVE: Item is above the view port, calculate the space between the item and the view port.
 					double diff = viewTop - top;
@@ -1222,7 +1220,7 @@ namespace CALNOREN.Xaml.UI.Controls
 					MainScrollBar.Value -= diff;
 				}
 
-				if (itemIsAboveViewPort == true && itemIsBelowViewPort == false)
+				if (itemIsBelowViewTop == true && itemIsAboveViewBottom == false)
 				{
 					double diff = bottom - viewBottom;
 					if (top > viewBottom)

@@ -527,8 +527,8 @@ namespace CALNOREN.Xaml.UI.Controls
         {
             String displayName = Descriptor.DisplayName;
 
-            var pnpa = Descriptor.GetAttribute<ParenthesizePropertyNameAttribute>(); 
-            if(pnpa !=null && pnpa.NeedParenthesis){
+            var parenthesizeAttribute = Descriptor.GetAttribute<ParenthesizePropertyNameAttribute>(); 
+            if(parenthesizeAttribute !=null && parenthesizeAttribute.NeedParenthesis){
 
                 // For example, a display name of Name shows as (Name).
                 displayName = "(" + displayName + ")";
@@ -559,10 +559,10 @@ namespace CALNOREN.Xaml.UI.Controls
             {
                 // Takes the first child whose descriptor name equals the changed property name. A
                 // notification that names no child refreshes nothing.
-                PropertyGridEntry pi = children.FirstOrDefault(pi1 => pi1.Descriptor.Name == e.PropertyName);
-                if (pi != null && !pi.IsInPropertySet)
+                PropertyGridEntry child = children.FirstOrDefault(entry => entry.Descriptor.Name == e.PropertyName);
+                if (child != null && !child.IsInPropertySet)
                 {
-                    pi.Refresh();
+                    child.Refresh();
                 }
             }
         }

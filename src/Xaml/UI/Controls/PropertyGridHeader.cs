@@ -406,20 +406,20 @@ namespace CALNOREN.Xaml.UI.Controls
         /// <param name="e">event arguments for the changing event</param>
         private static void IsExpandedPropertyChanged(DependencyObject dp, DependencyPropertyChangedEventArgs e)
         {
-            PropertyGridHeader pgh = dp as PropertyGridHeader;
+            PropertyGridHeader header = dp as PropertyGridHeader;
             bool newIsExpanded = (bool)e.NewValue;
             // we want to update what properties are displayed in the PropertyGrid
             if (newIsExpanded)
             {
                 // The category is the header label text. PropertyGrid must be set before
                 // IsExpanded changes, including changes made from markup.
-                pgh.PropertyGrid.ToggleVisibility(true, pgh.Category);
+                header.PropertyGrid.ToggleVisibility(true, header.Category);
             }
             else
             {
-                pgh.PropertyGrid.ToggleVisibility(false, pgh.Category);
+                header.PropertyGrid.ToggleVisibility(false, header.Category);
             }
-            pgh.UpdateVisualState();
+            header.UpdateVisualState();
         }
 
         /// <summary>

@@ -34,10 +34,10 @@ namespace CALNOREN.Xaml.UI.Controls
 
         private void MeasureText()
         {
-            Size m = StringExtensions.Measure(Text, FontSize, FontFamily, FontWeight);
+            Size size = StringExtensions.Measure(Text, FontSize, FontFamily, FontWeight);
             // Equal widths count as not too long; an unmeasured ActualWidth of 0 makes any wider
             // text too long.
-            if (m.Width > ActualWidth)
+            if (size.Width > ActualWidth)
             {
                 // Passing false switches states without playing transitions.
                 VisualStateManager.GoToState(this, TooLongState, false);

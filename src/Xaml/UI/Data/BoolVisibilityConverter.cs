@@ -11,45 +11,45 @@ namespace CALNOREN.Xaml.UI.Data
     {
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            bool v = false;
+            bool visible = false;
 
             // A null or non-bool value is treated as false, so it gives Collapsed unless inverted.
             if (value is bool?)
             {
-                var v2 = (bool?)value;
-                if (v2.HasValue)
+                var nullableValue = (bool?)value;
+                if (nullableValue.HasValue)
                 {
-                    v = v2.Value;
+                    visible = nullableValue.Value;
                 }
                 else
                 {
-                    v = false;
+                    visible = false;
                 }
             }
             if (value is bool)
             {
-                v = (bool)value;
+                visible = (bool)value;
             }
 
             if (IsVisibilityInverted(parameter))
             {
-                v = !v;
+                visible = !visible;
             }
 
-            return v ? Visibility.Visible : Visibility.Collapsed;
+            return visible ? Visibility.Visible : Visibility.Collapsed;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             // Any value that is not Visible reads as false before inversion.
-            bool b = (Visibility)value == Visibility.Visible;
+            bool visible = (Visibility)value == Visibility.Visible;
 
             if (IsVisibilityInverted(parameter))
             {
-                b = !b;
+                visible = !visible;
             }
 
-            return b;
+            return visible;
         }
 
         /// <summary>

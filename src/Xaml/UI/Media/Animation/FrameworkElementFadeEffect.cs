@@ -28,16 +28,16 @@ namespace CALNOREN.Xaml.UI.Media.Animation
         {
             Storyboard storyboard = new Storyboard();
 
-            DoubleAnimation da = new DoubleAnimation();
-            da.From = this.from;
-            da.To = this.to;
-            da.Duration = TimeSpan.FromMilliseconds(this.duration);
+            DoubleAnimation animation = new DoubleAnimation();
+            animation.From = this.from;
+            animation.To = this.to;
+            animation.Duration = TimeSpan.FromMilliseconds(this.duration);
 
             // Each call builds a new storyboard aimed directly at the element, so no name lookup
             // is needed.
-            Storyboard.SetTarget(da, target);
-            Storyboard.SetTargetProperty(da, new PropertyPath("Opacity"));
-            storyboard.Children.Add(da);
+            Storyboard.SetTarget(animation, target);
+            Storyboard.SetTargetProperty(animation, new PropertyPath("Opacity"));
+            storyboard.Children.Add(animation);
 
             return storyboard;
         }
