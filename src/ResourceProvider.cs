@@ -474,8 +474,7 @@ namespace CALNOREN
 
             // XamlReader parses the whole text, so malformed markup throws here rather than
             // returning null.
-            object instance = XamlReader.Load(xaml);
-            return instance;
+            return XamlReader.Load(xaml);
         }
 
         /// <summary>

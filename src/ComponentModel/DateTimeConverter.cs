@@ -106,8 +106,7 @@ namespace CALNOREN.ComponentModel
                     culture = CultureInfo.CurrentCulture;
                 }
 
-                DateTimeFormatInfo dfmt = null;
-                dfmt = (DateTimeFormatInfo)culture.GetFormat(typeof(DateTimeFormatInfo));
+                DateTimeFormatInfo dfmt = (DateTimeFormatInfo)culture.GetFormat(typeof(DateTimeFormatInfo));
 
                 // Invariant output is culture-neutral, so text written here parses the same way
                 // anywhere.

@@ -8,7 +8,6 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using CALNOREN.Collections;
 using CALNOREN.Resources;
 
@@ -68,7 +67,7 @@ namespace CALNOREN.ComponentModel
                         long longEnum = 0;
                         foreach (string e in v.Split(','))
                         {
-                            long eVal = Convert.ToInt64((Enum)Enum.Parse(type, e, true), culture);
+                            long eVal = Convert.ToInt64(Enum.Parse(type, e, true), culture);
                             longEnum |= eVal;
                         }
 
@@ -122,13 +121,12 @@ namespace CALNOREN.ComponentModel
 
             if (destinationType == typeof(string) && value != null)
             {
-                string s = ((Enum)value).ToString("G");
-                return s;
+                return ((Enum)value).ToString("G");
             }
 
             if (destinationType == typeof(Enum[]) && value != null)
             {
-                if (!((MemberInfo)type).IsDefined(typeof(FlagsAttribute), false))
+                if (!type.IsDefined(typeof(FlagsAttribute), false))
                 {
                     return new Enum[] { (Enum)Enum.ToObject(type, value) };
                 }
@@ -139,7 +137,7 @@ namespace CALNOREN.ComponentModel
                 var values = new long[allValues.Count];
                 for (int i = 0; i < allValues.Count; i++)
                 {
-                    values[i] = Convert.ToInt64((Enum)allValues[i], culture);
+                    values[i] = Convert.ToInt64(allValues[i], culture);
                 }
 
                 long longValue = Convert.ToInt64((Enum)value, culture);

@@ -179,8 +179,7 @@ namespace CALNOREN.Xaml.UI.Controls
         {
             Type itemType = typeof(ValueTypeItem<>);
             Type closedItemType = itemType.MakeGenericType(new Type[] { elementType });
-            object valueTypeInstance = Activator.CreateInstance(closedItemType);
-            return valueTypeInstance;
+            return Activator.CreateInstance(closedItemType);
         }
 
         /// <summary>

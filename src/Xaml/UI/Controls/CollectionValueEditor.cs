@@ -67,7 +67,7 @@ namespace CALNOREN.Xaml.UI.Controls
                 dialog.Close();
             }
 
-            Type collectionPropertyType = ( Type )PropertyEntry.Descriptor.Property.PropertyType;
+            Type collectionPropertyType = PropertyEntry.Descriptor.Property.PropertyType;
             Type elementType = null;
             
             if ( collectionPropertyType.HasElementType )
@@ -105,7 +105,7 @@ namespace CALNOREN.Xaml.UI.Controls
 
         protected override void UpdateDisplayControl(object newValue)
         {
-            Type collectionPropertyType = ( Type )PropertyEntry.Descriptor.Property.PropertyType;
+            Type collectionPropertyType = PropertyEntry.Descriptor.Property.PropertyType;
             Type elementType = null;
 
             if ( collectionPropertyType.HasElementType )
@@ -127,7 +127,7 @@ namespace CALNOREN.Xaml.UI.Controls
 
         protected override void UpdateInlineEditControl(object newValue)
         {	
-            Type collectionPropertyType = ( Type )PropertyEntry.Descriptor.Property.PropertyType;
+            Type collectionPropertyType = PropertyEntry.Descriptor.Property.PropertyType;
             Type elementType = null;
 
             if ( collectionPropertyType.HasElementType )

@@ -52,14 +52,13 @@ namespace CALNOREN.Xaml.UI.Controls
             // A null value shows a transparent swatch, as GetSelectedColor gives for no value.
             var color = Object != null ? (Color)Object : Color.FromArgb(0, 0, 0, 0);
 
-            var colorIndicator = new Rectangle
+            ColorIndicator = new Rectangle
             {
                 Margin = new Thickness(0),
                 Fill = new SolidColorBrush(color),
                 Height = 12 ,
                 Width = 20 ,
             };
-            ColorIndicator = colorIndicator;
 
             // A colour swatch with a border is put beside the value, and SetSelectedColor keeps
             // its fill up to date.

@@ -114,15 +114,13 @@ namespace CALNOREN.Xaml.UI.Controls
         protected override FrameworkElement CreateInlineEditControl()
         {
             // Read-only box: the value is edited only through the dialog.
-            LabelTextBox box = new LabelTextBox()
+            return new LabelTextBox()
                                    {
                                        Margin = new Thickness(0.0), 
                                        BorderThickness = new Thickness(0.0),
                                        HorizontalAlignment = HorizontalAlignment.Stretch,
                                        IsReadOnly = true
                                    };
-            
-            return box;
         }
     }
 }

@@ -777,7 +777,7 @@ namespace CALNOREN.Xaml.UI.Controls
 
 			AddGhostBottomItem(ref rowCount);
 
-			return rowCount++;
+			return rowCount;
 		}
 
 		/// <summary>
@@ -839,7 +839,6 @@ namespace CALNOREN.Xaml.UI.Controls
 			if (!item.Initialize())
 			{
 				item.OnRemoved();
-				item = null;
 				return;
 			}
 
@@ -1383,13 +1382,9 @@ namespace CALNOREN.Xaml.UI.Controls
 		{
 			Dispatcher.BeginInvoke(() =>
 			{
-				double d = e.Delta;
-				d = Math.Sign(d);
 				// Each wheel notch moves one SmallChange (one row height) whatever the size of the
 				// delta. A positive delta scrolls up. The ScrollBar clamps the value to its range.
-				d = d * MainScrollBar.SmallChange * -1;
-				d = MainScrollBar.Value + d;
-				MainScrollBar.Value = d;
+				MainScrollBar.Value -= Math.Sign(e.Delta) * MainScrollBar.SmallChange;
 			});
 		}
 

@@ -272,8 +272,6 @@ namespace CALNOREN.Xaml.UI.Controls {
                     }
                     else
                     {
-                        TypeConverter cnv;
-
                         if (value is string)
                         {
                             // strings don't need to be converted and
@@ -281,13 +279,13 @@ namespace CALNOREN.Xaml.UI.Controls {
                             return (string)value;
                         }
 
-                        cnv = this.Descriptor.Converter;
+                        TypeConverter converter = this.Descriptor.Converter;
 
-                        if (cnv != null)
+                        if (converter != null)
                         {
                             // Descriptor.Converter is used so the display matches how the value is
                             // parsed back.
-                            str = cnv.ConvertToString(value);
+                            str = converter.ConvertToString(value);
                         }
                         else
                         {

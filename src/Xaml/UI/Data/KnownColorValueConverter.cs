@@ -40,9 +40,7 @@ namespace CALNOREN.Xaml.UI.Data
             {
                 if (value is KnownColor)
                 {
-                    Color color = (Color)((KnownColor)value);
-                    SolidColorBrush solidColorBrush = new SolidColorBrush(color);
-                    return solidColorBrush;
+                    return new SolidColorBrush((KnownColor)value);
                 }
                 else if (value is Color)
                 {

@@ -28,13 +28,11 @@ namespace CALNOREN.Xaml.UI.Media
         {
             var colorCode = (Int64)color;
 
-            var target = Color.FromArgb(
+            return Color.FromArgb(
                 (Byte)(colorCode >> 24),
                 (Byte)(colorCode >> 16),
                 (Byte)(colorCode >> 8),
                 (Byte)colorCode);
-
-            return target;
         }
 
         public static implicit operator KnownColor(Int64 color)
