@@ -13,14 +13,14 @@ namespace CALNOREN.Xaml.UI.Controls
     /// PropertyGridHeader represents the clickable element in the property
     /// grid that allows for hiding and showing categories. This class cannot be inherited.
     /// </summary>
-    [TemplateVisualState(GroupName = "SelectionStates", Name = STATE_SelectedInactive)]
-    [TemplateVisualState(GroupName = "SelectionStates", Name = STATE_Unselected)]
-    [TemplateVisualState(GroupName = "ExpansionStates", Name = STATE_Expanded)]
-    [TemplateVisualState(GroupName = "ExpansionStates", Name = STATE_Collapsed)]
+    [TemplateVisualState(GroupName = STATEGROUP_SelectionStates, Name = STATE_SelectedInactive)]
+    [TemplateVisualState(GroupName = STATEGROUP_SelectionStates, Name = STATE_Unselected)]
+    [TemplateVisualState(GroupName = STATEGROUP_ExpansionStates, Name = STATE_Expanded)]
+    [TemplateVisualState(GroupName = STATEGROUP_ExpansionStates, Name = STATE_Collapsed)]
     [TemplatePart(Name = PART_CollapseImage, Type = typeof(Image))]
     [TemplatePart(Name = PART_ExpandImage, Type = typeof(Image))]
     [TemplatePart(Name = PART_HeaderLabel, Type = typeof(TextBlock))]
-    [TemplateVisualState(GroupName = "SelectionStates", Name = STATE_SelectedActive)]
+    [TemplateVisualState(GroupName = STATEGROUP_SelectionStates, Name = STATE_SelectedActive)]
     public sealed class PropertyGridHeader : ContentControl, IPropertyGridHeader, IPropertyGridItem
     {
         #region Template Parts

@@ -9,13 +9,13 @@ namespace CALNOREN.Xaml.UI.Controls
     /// The label cell of an entry row. Tab opens its editor, and clicks activate the row, end
     /// editing, or raise DoubleClick.
     /// </summary>
-    [TemplateVisualState(GroupName = "SelectionStates", Name = STATE_SelectedActiveReadOnly)]
-    [TemplateVisualState(GroupName = "SelectionStates", Name = STATE_SelectedInactive)]
+    [TemplateVisualState(GroupName = STATES_selectionStates, Name = STATE_SelectedActiveReadOnly)]
+    [TemplateVisualState(GroupName = STATES_selectionStates, Name = STATE_SelectedInactive)]
     [TemplatePart(Name = PART_LabelTextBlock, Type = typeof(TextBox))]
-    [TemplateVisualState(GroupName = "SelectionStates", Name = STATE_SelectedInactiveReadOnly)]
-    [TemplateVisualState(GroupName = "SelectionStates", Name = STATE_UnselectedReadOnly)]
-    [TemplateVisualState(GroupName = "SelectionStates", Name = STATE_SelectedActive)]
-    [TemplateVisualState(GroupName = "SelectionStates", Name = STATE_Unselected)]
+    [TemplateVisualState(GroupName = STATES_selectionStates, Name = STATE_SelectedInactiveReadOnly)]
+    [TemplateVisualState(GroupName = STATES_selectionStates, Name = STATE_UnselectedReadOnly)]
+    [TemplateVisualState(GroupName = STATES_selectionStates, Name = STATE_SelectedActive)]
+    [TemplateVisualState(GroupName = STATES_selectionStates, Name = STATE_Unselected)]
     public sealed class PropertyGridLabelControl : Control
     {
         public const string PART_LabelTextBlock = "LabelTextBlock";
