@@ -8,7 +8,7 @@ namespace BELVIRIO.Tests
 {
     public class ColorTests
     {
-        // Job 22: names and the four hex forms are read; known colours write their name.
+        // Names and the four hex forms are read; known colours write their name.
         [Theory]
         [InlineData("Red", 0xFFFF0000u, "Red")]
         [InlineData(" cornflowerBLUE ", 0xFF6495EDu, "CornflowerBlue")]

@@ -16,7 +16,7 @@ namespace BELVIRIO.Tests
 
         private static readonly CultureInfo Invariant = CultureInfo.InvariantCulture;
 
-        // Job 15: the number converters read decimal and "0x"/"&h" text and write decimal text.
+        // The number converters read decimal and "0x"/"&h" text and write decimal text.
         [Theory]
         [InlineData(typeof(Cm.Int64Converter), " -9000000000 ", -9000000000L, "-9000000000")]
         [InlineData(typeof(Cm.Int64Converter), "0x1F", 31L, "31")]
@@ -192,7 +192,7 @@ namespace BELVIRIO.Tests
             return log;
         }
 
-        // Job 16: changing then changed, named by expression or by name.
+        // Changing then changed, named by expression or by name.
         [Fact]
         public void NotifiableObjectRaisesChangingThenChangedByExpressionAndName()
         {
@@ -244,7 +244,7 @@ namespace BELVIRIO.Tests
             Assert.Throws<ArgumentException>(() => notifier.NotifyPropertyAction(() => person.Name.Length + 1));
         }
 
-        // Job 17: attribute values, equality and defaults.
+        // Attribute values, equality and defaults.
         [Fact]
         public void EditorAttributesEqualWhenTheyNameTheSameType()
         {
